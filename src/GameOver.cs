@@ -29,7 +29,7 @@ public class GameOver : MonoBehaviour
         Time.timeScale = 1;
         if (PlayerPrefs.GetString("GameOver") == "LevelComplete")
         {
-            // Level 20 is treated as the last: below it a next button is offered, at 20 it is
+            // Level 20 is treated as the last: below it a next button is offered, from 20 on it is
             // hidden.
             if (PlayerPrefs.GetInt("Level") < 20)
             {
@@ -37,7 +37,7 @@ public class GameOver : MonoBehaviour
                 levelComplete.SetActive(true);
             }
 
-            if (PlayerPrefs.GetInt("Level") == 20)
+            if (PlayerPrefs.GetInt("Level") >= 20)
             {
                 levelComplete.SetActive(true);
                 nextButton.SetActive(false);
@@ -69,8 +69,8 @@ public class GameOver : MonoBehaviour
 
     public void NextBtnFun()
     {
-        // Only levels below 10 react to next; from level 10 on the button does nothing.
-        if (PlayerPrefs.GetInt("Level") < 10)
+        // Acts whenever Start shows the button, below level 20.
+        if (PlayerPrefs.GetInt("Level") < 20)
         {
             AdsLoader.instance.GameOver_NextAds();
             loading.SetActive(true);

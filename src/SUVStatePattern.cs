@@ -101,6 +101,8 @@ public class SUVStatePattern : MonoBehaviour
         // Tilt is read before the state update, so AirBorn uses this frame's values.
         horiTiltValue = Input.acceleration.x;
         vertiTiltValue = Input.acceleration.z;
+        // Grows while the car slides, by its sideways speed.
+        driftValue += Mathf.Abs(Vector3.Dot(CarRigidbody.velocity, transform.right)) * Time.deltaTime;
         DriftSlider.value = driftValue;
         currentState.UpdateState();
     }
@@ -135,7 +137,23 @@ public class SUVStatePattern : MonoBehaviour
 
     void UpdateSnowfallPosition()
     {
-        
+        snowFallTransform.position = new Vector3(transform.position.x, snowFallTransform.position.y, transform.position.z);
+    }
+
+    private void OnCollisionEnter(Collision collision)
+    {
+        if ((groundMask & (1 << collision.gameObject.layer)) != 0)
+        {
+            grounded = true;
+        }
+    }
+
+    private void OnCollisionExit(Collision collision)
+    {
+        if ((groundMask & (1 << collision.gameObject.layer)) != 0)
+        {
+            grounded = false;
+        }
     }
 
     public void UpdateDriftCount()
