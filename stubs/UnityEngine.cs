@@ -345,13 +345,18 @@ namespace UnityEngine
             }
         }
 
+        static List<MonoBehaviour> Behaviours()
+        {
+            return Objects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+        }
+
         /// <summary>One frame of dt seconds times Time.timeScale: Start, physics, Update, coroutines, then a requested scene load.</summary>
         public static void Frame(float dt)
         {
             frame++;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
-            foreach (var b in Objects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour b in Behaviours())
                 if (!b.started && b.isActiveAndEnabled)
                 {
                     b.started = true;
@@ -360,7 +365,7 @@ namespace UnityEngine
                 }
             foreach (Rigidbody body in Object.FindObjectsOfType(typeof(Rigidbody)))
                 body.transform.position += body.velocity * Time.deltaTime;
-            foreach (var b in Objects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour b in Behaviours())
                 if (b.started && b.isActiveAndEnabled)
                     b.Send("Update");
             foreach (Coroutine c in coroutines.ToList())
