@@ -51,7 +51,10 @@ public static partial class Game
             {
                 case null: break;
                 case "wait": Run(Number(words, 1)); break;
-                case "drive": Car().CarRigidbody.velocity = Car().transform.forward * Number(words, 1) + Car().transform.right * Number(words, 2); break;
+                case "drive":
+                    SUVStatePattern car = Car();
+                    car.CarRigidbody.velocity = car.transform.forward * Number(words, 1) + car.transform.right * Number(words, 2);
+                    break;
                 case "tilt": Input.acceleration = new Vector3(Number(words, 1), 0, Number(words, 2)); break;
                 case "jump":
                     Object.FindObjectOfType<JumpTrigger>().gameObject.SendMessage("OnTriggerEnter", Body());
