@@ -59,7 +59,7 @@ public static partial class Game
     static string[] Missions()
     {
         string[] kinds = { "drift", "travel", "air time", "speed", "destruction" };
-        return Enumerable.Range(0, 25).Select(i => "Level " + (i + 1) + ": " + kinds[i % 5]).ToArray();
+        return Enumerable.Range(0, 25).Select(i => "Level " + (i + 1) + ": " + kinds[i % 5]).Append("Choose a level first").ToArray();
     }
 
     static void LaySplash()

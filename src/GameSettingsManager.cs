@@ -192,14 +192,16 @@ public class GameSettingsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Plays every AudioSource active in the scene, music included, not just soundAudioSource.
+    /// Plays every AudioSource active in the scene that is not already playing, music included, not
+    /// just soundAudioSource.
     /// </summary>
     public void StartAudio()
     {
         allAudioSource = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
         foreach (AudioSource audioS in allAudioSource)
         {
-            audioS.Play();
+            if (!audioS.isPlaying)
+                audioS.Play();
         }
     }
     /// <summary>

@@ -19,7 +19,7 @@ public class JumpTrigger : MonoBehaviour
     }
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.transform.parent.CompareTag("Player"))
+        if (other.gameObject.transform.parent != null && other.gameObject.transform.parent.CompareTag("Player"))
         {
             suvState.carControl.enabled = false;
             // Lets the vehicle rotate freely in the air.

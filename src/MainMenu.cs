@@ -174,7 +174,7 @@ public class MainMenu : MonoBehaviour
             }
             levelHolder[level].transform.GetChild(0).GetComponent<BubbleFast>().enabled = true;
 
-            // message must hold an entry for each level index, plus index 21 used by Play.
+            // message must hold an entry for each level index, plus index 25 used by Play.
             MissionText.Typer(message[level], .1f);
 
             // Levels are stored 1-based; the button index 0 becomes level 1.
@@ -320,7 +320,7 @@ public class MainMenu : MonoBehaviour
         // instead of loading.
         if (LevelInfo.levelTime <= 0)
         {
-            MissionText.Typer(message[21], .1f);
+            MissionText.Typer(message[25], .1f);
             return;
         }
 

@@ -92,7 +92,7 @@ public class JobTests : Play
     {
         MainMenu menu = Menu();
         Do("MainMenu.LetsStart", "wait 2.1", "MainMenu.Play", "wait 3");
-        Assert.Equal(menu.message[21], menu.MissionText.GetComponent<Text>().text);
+        Assert.Equal(menu.message[25], menu.MissionText.GetComponent<Text>().text);
         Assert.Equal("Menu", Scene);
         Do("MainMenu.SelectLevel 0", "MainMenu.Play");
         Assert.True(menu.Loading.activeSelf);
@@ -119,6 +119,12 @@ public class JobTests : Play
         Assert.True(settings.soundImage[0].gameObject.activeSelf && settings.soundAudioSource.enabled);
         Assert.False(settings.soundImage[1].gameObject.activeSelf);
         Assert.True(settings.MusicImage[1].gameObject.activeSelf);
+
+        // Opening the panel again leaves playing audio where it is.
+        settings.soundAudioSource.time = 5;
+        Do("qualitysetting.settingcross", "qualitysetting.settingButton");
+        Assert.True(settings.soundAudioSource.isPlaying);
+        Assert.Equal(5, settings.soundAudioSource.time);
     }
 
     [Fact]
@@ -223,6 +229,9 @@ public class JobTests : Play
     public void Jump_FliesTiltsAndLandsWithReward()
     {
         SUVStatePattern car = Race(2);
+        // A loose object without a parent passes the ramp without a jump.
+        Assert.Equal("", Printed(() => Find<JumpTrigger>().gameObject.SendMessage("OnTriggerEnter", new GameObject("Rock").AddComponent<Collider>())));
+        Assert.Same(car.normalState, car.currentState);
         Do("jump", "tilt 0.5 0.2", "wait 1");
         Assert.Same(car.airBorn, car.currentState);
         Assert.False(car.carControl.enabled || car.grounded);
