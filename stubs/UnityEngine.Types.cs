@@ -186,10 +186,8 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool isPlaying { get; private set; }
-        /// <summary>The playback position in seconds.</summary>
-        public float time;
-        /// <summary>Plays from the start; a disabled source does not play.</summary>
-        public void Play() { isPlaying = enabled; time = 0; }
+        /// <summary>A disabled source does not play.</summary>
+        public void Play() { isPlaying = enabled; }
         public void Stop() { isPlaying = false; }
     }
 

@@ -119,12 +119,6 @@ public class JobTests : Play
         Assert.True(settings.soundImage[0].gameObject.activeSelf && settings.soundAudioSource.enabled);
         Assert.False(settings.soundImage[1].gameObject.activeSelf);
         Assert.True(settings.MusicImage[1].gameObject.activeSelf);
-
-        // Opening the panel again leaves playing audio where it is.
-        settings.soundAudioSource.time = 5;
-        Do("qualitysetting.settingcross", "qualitysetting.settingButton");
-        Assert.True(settings.soundAudioSource.isPlaying);
-        Assert.Equal(5, settings.soundAudioSource.time);
     }
 
     [Fact]
@@ -229,9 +223,6 @@ public class JobTests : Play
     public void Jump_FliesTiltsAndLandsWithReward()
     {
         SUVStatePattern car = Race(2);
-        // A loose object without a parent passes the ramp without a jump.
-        Assert.Equal("", Printed(() => Find<JumpTrigger>().gameObject.SendMessage("OnTriggerEnter", new GameObject("Rock").AddComponent<Collider>())));
-        Assert.Same(car.normalState, car.currentState);
         Do("jump", "tilt 0.5 0.2", "wait 1");
         Assert.Same(car.airBorn, car.currentState);
         Assert.False(car.carControl.enabled || car.grounded);

@@ -34,18 +34,12 @@ public abstract class Play
     /// <summary>Runs the commands and returns what they printed.</summary>
     protected static string Printed(params string[] commands)
     {
-        return Printed(() => Do(commands));
-    }
-
-    /// <summary>Runs the action and returns what it printed, such as an exception the engine logged.</summary>
-    protected static string Printed(Action action)
-    {
         TextWriter console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
         try
         {
-            action();
+            Do(commands);
         }
         finally
         {

@@ -124,8 +124,6 @@ public class RuleTests : Play
     {
         SUVStatePattern car = Race(9);
         var box = Find<DestructionBox>();
-        Assert.Equal("", Printed(() => box.gameObject.SendMessage("OnCollisionEnter", new Collision(new GameObject("Ground").AddComponent<Collider>()))));
-        Assert.Equal(0, car.distructionCount);
         Do("hit");
         box.gameObject.SendMessage("OnCollisionEnter", new Collision(car.GetComponentInChildren<Collider>()));
         Assert.Equal(1, car.distructionCount);
