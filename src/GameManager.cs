@@ -26,7 +26,7 @@ public class GameManager : MonoBehaviour
 
 	public int playerID;
 
-	public static event PlayerSpawned OnPLayerSPawned;
+	public static event PlayerSpawned OnPlayerSpawned;
 
 	[Header("enviornment")]
 	public Transform[] spawnPoints;
@@ -41,7 +41,7 @@ public class GameManager : MonoBehaviour
 	public GameObject DestructionBox;
 
 	private GameObject playerObj;
-	private GameObject ThisEnviornemnt;
+	private GameObject ThisEnviornment;
 
 	private SUVStatePattern suvState;
 	private Light MainLight;
@@ -178,10 +178,10 @@ public class GameManager : MonoBehaviour
 		// value, so each array must follow the order Snow, Green, Desert.
 		int envTypeIndex = (int)LevelInfo.envType;
 		Enviornments[envTypeIndex].SetActive(true);
-		ThisEnviornemnt = Enviornments[envTypeIndex];
+		ThisEnviornment = Enviornments[envTypeIndex];
 		enviornmentParticles[envTypeIndex].SetActive(true);
 		// Each environment needs a child named "Boxes".
-		BoxPoint = ThisEnviornemnt.transform.Find("Boxes").gameObject;
+		BoxPoint = ThisEnviornment.transform.Find("Boxes").gameObject;
 		Snowfall = enviornmentParticles[envTypeIndex].transform;
 		switch (envTypeIndex)
 		{
@@ -216,7 +216,7 @@ public class GameManager : MonoBehaviour
 		suvState = playerObj.GetComponent<SUVStatePattern>();
 		// Invoking an event with no subscribers throws, so a listener must be registered before
 		// this runs.
-		OnPLayerSPawned(playerObj);
+		OnPlayerSpawned(playerObj);
 	}
 
 	void SetupMission() 
@@ -250,11 +250,11 @@ public class GameManager : MonoBehaviour
 		boxList = new List<GameObject>();
 		for (int i = 0; i < boxCount; i++)
 		{
-			var a = Instantiate(DestructionBox, Vector3.zero, Quaternion.identity);
+			var box = Instantiate(DestructionBox, Vector3.zero, Quaternion.identity);
 			// "Boxes" needs at least LevelInfo.distriction children; GetChild throws past the last
 			// one.
-			a.transform.position = BoxPoint.transform.GetChild(i).position;
-			boxList.Add(a);
+			box.transform.position = BoxPoint.transform.GetChild(i).position;
+			boxList.Add(box);
 		}
 	}
 
@@ -324,9 +324,9 @@ public class GameManager : MonoBehaviour
 	public void IncreamentEarning(int inc)
 	{
 		// A missing "Earning" key reads as 0.
-		int currentEarnign = PlayerPrefs.GetInt("Earning");
-		currentEarnign += inc;
-		PlayerPrefs.SetInt("Earning", currentEarnign);
+		int currentEarning = PlayerPrefs.GetInt("Earning");
+		currentEarning += inc;
+		PlayerPrefs.SetInt("Earning", currentEarning);
 	}
 
 	public void TimeControl()
@@ -445,10 +445,10 @@ public class GameManager : MonoBehaviour
 		PlayerPrefs.SetInt("Level", currentLevel);
 	}
 
-	private void LoadScene(int level, GameObject loadingg)
+	private void LoadScene(int level, GameObject loading)
 	{
-		loadingg.SetActive(true);
-		loadingSlider = loadingg.GetComponentInChildren<Slider>();
+		loading.SetActive(true);
+		loadingSlider = loading.GetComponentInChildren<Slider>();
 		StartCoroutine(LoadAsyncGameplay(level));
 	}
 

@@ -5,11 +5,11 @@ public class JumpTrigger : MonoBehaviour
     private SUVStatePattern suvState;
     private void OnEnable()
     {
-        GameManager.OnPLayerSPawned += OnPlayerSpawned;
+        GameManager.OnPlayerSpawned += OnPlayerSpawned;
     }
     private void OnDisable()
     {
-        GameManager.OnPLayerSPawned -= OnPlayerSpawned;
+        GameManager.OnPlayerSpawned -= OnPlayerSpawned;
 
     }
     private void OnPlayerSpawned(GameObject obj)

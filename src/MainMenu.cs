@@ -326,7 +326,7 @@ public class MainMenu : MonoBehaviour
 
         if (PlayerPrefs.GetInt("Purchasing") == 1)
         {
-            // Loads scene at build index 2 directly; the loadingg argument is not used.
+            // Loads scene at build index 2 directly; the loading argument is not used.
             LoadScene(2, Loading);
         }
         else
@@ -337,7 +337,7 @@ public class MainMenu : MonoBehaviour
 
     }
 
-    public void LoadScene(int level, GameObject loadingg)
+    public void LoadScene(int level, GameObject loading)
     {
         StartCoroutine(LoadAsyncGameplay(level));
     }
@@ -356,9 +356,9 @@ public class MainMenu : MonoBehaviour
     /// </summary>
     public void IncreamentEarning(int inc)
     {
-        int temp = PlayerPrefs.GetInt("Earning");
-        temp += inc;
-        PlayerPrefs.SetInt("Earning", temp);
+        int earning = PlayerPrefs.GetInt("Earning");
+        earning += inc;
+        PlayerPrefs.SetInt("Earning", earning);
         RCCCarChange.Instance.SetupEarning();
     }
 

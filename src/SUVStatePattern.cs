@@ -47,7 +47,7 @@ public class SUVStatePattern : MonoBehaviour
     public float horiTiltValue;
     public float vertiTiltValue;
     private Transform snowFallTransform;
-    private Vector3 lasrPos;
+    private Vector3 lastPos;
 
     MultiConditionDelegate myConditionDelegate;
 
@@ -80,7 +80,7 @@ public class SUVStatePattern : MonoBehaviour
         distanceTraveled = 0;
         // Starting from the spawn position keeps the first step from being measured from the
         // origin.
-        lasrPos = this.transform.position;
+        lastPos = this.transform.position;
         driftValue = 0;
         snowFallTransform = GameManager.Instance.Snowfall;
         groundMask = LayerMask.GetMask("Ground");
@@ -91,7 +91,7 @@ public class SUVStatePattern : MonoBehaviour
         currentState = normalState;
         // grounded starts true, so the first frames count as on the ground.
         grounded = true;
-        SetupCondtionUpdate();
+        SetupConditionUpdate();
     }
 
     private void Update()
@@ -107,7 +107,7 @@ public class SUVStatePattern : MonoBehaviour
         currentState.UpdateState();
     }
 
-    void SetupCondtionUpdate()
+    void SetupConditionUpdate()
     {
         GameManager.MissionType t = (GameManager.MissionType)LevelInfo.levelType;
         switch (t)
@@ -185,11 +185,11 @@ public class SUVStatePattern : MonoBehaviour
     {
         if (grounded) 
         {
-            // lasrPos stays put while airborne, so on landing the whole jump's displacement is
+            // lastPos stays put while airborne, so on landing the whole jump's displacement is
             // added in one step.
-            float dist = Vector3.Distance(lasrPos, transform.position);
+            float dist = Vector3.Distance(lastPos, transform.position);
             distanceTraveled += dist;
-            lasrPos = this.transform.position;
+            lastPos = this.transform.position;
         }
     }
 

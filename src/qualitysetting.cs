@@ -9,7 +9,7 @@ public class qualitysetting : MonoBehaviour
     public GameObject settingpannel;
 
     private BloomOptimized bloom;
-    private Antialiasing aniti;
+    private Antialiasing antialiasing;
 
 
 
@@ -17,7 +17,7 @@ public class qualitysetting : MonoBehaviour
     {
         bloom = Camera.main.GetComponent<BloomOptimized>();
        
-        aniti = Camera.main.GetComponent<Antialiasing>();
+        antialiasing = Camera.main.GetComponent<Antialiasing>();
     }
 
     private void Start()
