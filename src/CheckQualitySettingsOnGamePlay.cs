@@ -35,7 +35,7 @@ public class CheckQualitySettingsOnGamePlay : MonoBehaviour {
         // 0 or no key gives soft shadows, 1 none; other values leave the light as the scene set
         // it.
         if(PlayerPrefs.GetInt("Graphics", 0) == 0 ){
-            directionalLight.shadows = LightShadows.Soft;;
+            directionalLight.shadows = LightShadows.Soft;
 
         }else if(PlayerPrefs.GetInt("Graphics", 0) == 1 ){
             directionalLight.shadows = LightShadows.None;

@@ -117,15 +117,14 @@ public class GameManager : MonoBehaviour
 		SetEffectsColor();
 
 		// Levels count from 1, so level 1 reads MissionString[0].
-		int a = LevelInfo.currentlevel - 1;
-		MissionDetail.text = MissionString[a];
+		MissionDetail.text = MissionString[LevelInfo.currentlevel - 1];
 	}
 
 	private void SetEffectsColor()
 	{
 		dropBlast = EffectsManager.Instance.effects[0].GetComponentsInChildren<ParticleSystem>();
 
-		int envTypeIndex = (int)LevelInfo.envType;
+		int envTypeIndex = LevelInfo.envType;
 		foreach (var item in dropBlast)
 		{
 			item.startColor = effectColor[envTypeIndex];
@@ -176,7 +175,7 @@ public class GameManager : MonoBehaviour
 	{
 		// Enviornments, enviornmentParticles, spawnPoints and effectColor are all indexed by this
 		// value, so each array must follow the order Snow, Green, Desert.
-		int envTypeIndex = (int)LevelInfo.envType;
+		int envTypeIndex = LevelInfo.envType;
 		Enviornments[envTypeIndex].SetActive(true);
 		ThisEnviornment = Enviornments[envTypeIndex];
 		enviornmentParticles[envTypeIndex].SetActive(true);
@@ -210,7 +209,7 @@ public class GameManager : MonoBehaviour
 
 	void SpawnPlayer()
 	{
-		int envTypeIndex = (int)LevelInfo.envType;
+		int envTypeIndex = LevelInfo.envType;
 		Transform spot = spawnPoints[envTypeIndex];
 		playerObj = Instantiate(Players[playerID], spot.position, spot.rotation);
 		suvState = playerObj.GetComponent<SUVStatePattern>();
@@ -221,8 +220,7 @@ public class GameManager : MonoBehaviour
 
 	void SetupMission() 
 	{
-		MissionType t = (MissionType)LevelInfo.levelType;
-		Missions = t;
+		Missions = (MissionType)LevelInfo.levelType;
 		switch (Missions)
 		{
 			case MissionType.Travel:
@@ -342,8 +340,7 @@ public class GameManager : MonoBehaviour
 		}
 		else
 		{
-			var a = t.ToString().Substring(6, 2) + " Sec";
-			timeText.text = a;
+			timeText.text = t.ToString().Substring(6, 2) + " Sec";
 		}
 
 		// The check runs before the decrement, so failure is flagged one frame after the time

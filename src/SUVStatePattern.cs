@@ -109,8 +109,7 @@ public class SUVStatePattern : MonoBehaviour
 
     void SetupConditionUpdate()
     {
-        GameManager.MissionType t = (GameManager.MissionType)LevelInfo.levelType;
-        switch (t)
+        switch ((GameManager.MissionType)LevelInfo.levelType)
         {
             case GameManager.MissionType.Travel:
                 myConditionDelegate = UpdateDistanceTraveled;
