@@ -184,13 +184,13 @@ public class GameManager : MonoBehaviour
 		Snowfall = enviornmentParticles[envTypeIndex].transform;
 		switch (envTypeIndex)
 		{
-			case 0:
+			case (int)EnviormentType.Snow:
 				SetupEnviornmentLighting("#DCECF7FF","#DFB97EFF",0.005f);
 				break;
-			case 1:
+			case (int)EnviormentType.Green:
 				SetupEnviornmentLighting("#99AEBDFF", "#DFB97EFF", 0.002f);
 				break;
-			case 2:
+			case (int)EnviormentType.Desert:
 				SetupEnviornmentLighting("#FFBB7DFF", "#FFCF9BFF", 0.003f);
 				break;
 		}

@@ -186,127 +186,127 @@ public class MainMenu : MonoBehaviour
             switch (level)
             {
                 case 0:
-                    LevelInfo.levelType = 1; // drift
+                    LevelInfo.levelType = (int)GameManager.MissionType.Drift;
                     LevelInfo.driftCount = 1;
                     LevelInfo.levelTime = 300;
                     break;
                 case 1:
-                    LevelInfo.levelType = 0; // Distance
+                    LevelInfo.levelType = (int)GameManager.MissionType.Travel;
                     LevelInfo.distanceToTravel = 600;
                     LevelInfo.levelTime = 300;
                     break;
                 case 2:
-                    LevelInfo.levelType = 2; // airTimer
+                    LevelInfo.levelType = (int)GameManager.MissionType.Air;
                     LevelInfo.airTime = 10;
                     LevelInfo.levelTime = 300;
                     break;
                 case 3:
-                    LevelInfo.levelType = 3; //speedometer time
+                    LevelInfo.levelType = (int)GameManager.MissionType.Speed;
                     LevelInfo.speedTime = 3;
                     LevelInfo.levelTime = 400;
                     break;
                 case 4:
-                    LevelInfo.levelType = 4; // distriction
+                    LevelInfo.levelType = (int)GameManager.MissionType.Distruct;
                     LevelInfo.distriction = 4;
                     LevelInfo.levelTime = 300;
                     break;
                 case 5:
-                    LevelInfo.levelType = 1; // drift
+                    LevelInfo.levelType = (int)GameManager.MissionType.Drift;
                     LevelInfo.driftCount = 2;
                     LevelInfo.levelTime = 300;
                     break;
                 case 6:
-                    LevelInfo.levelType = 0; // Distance
+                    LevelInfo.levelType = (int)GameManager.MissionType.Travel;
                     LevelInfo.distanceToTravel = 1000;
                     LevelInfo.levelTime = 300;
                     break;
                 case 7:
-                    LevelInfo.levelType = 2; // airTimer
+                    LevelInfo.levelType = (int)GameManager.MissionType.Air;
                     LevelInfo.airTime = 15;
                     LevelInfo.levelTime = 300;
                     break;
                 case 8:
-                    LevelInfo.levelType = 3; //speedometer time
+                    LevelInfo.levelType = (int)GameManager.MissionType.Speed;
                     LevelInfo.speedTime = 6;
                     LevelInfo.levelTime = 300;
                     break;
                 case 9:
-                    LevelInfo.levelType = 4; // distriction
+                    LevelInfo.levelType = (int)GameManager.MissionType.Distruct;
                     LevelInfo.distriction = 6;
                     LevelInfo.levelTime = 300;
                     break;
                 case 10:
-                    LevelInfo.levelType = 1; // drift
+                    LevelInfo.levelType = (int)GameManager.MissionType.Drift;
                     LevelInfo.driftCount = 3;
                     LevelInfo.levelTime = 300;
                     break;
                 case 11:
-                    LevelInfo.levelType = 0; // Distance
+                    LevelInfo.levelType = (int)GameManager.MissionType.Travel;
                     LevelInfo.distanceToTravel = 1500;
                     LevelInfo.levelTime = 300;
                     break;
                 case 12:
-                    LevelInfo.levelType = 2; // airTimer
+                    LevelInfo.levelType = (int)GameManager.MissionType.Air;
                     LevelInfo.airTime = 20;
                     LevelInfo.levelTime = 400;
                     break;
                 case 13:
-                    LevelInfo.levelType = 3; //speedometer time
+                    LevelInfo.levelType = (int)GameManager.MissionType.Speed;
                     LevelInfo.speedTime = 10;
                     LevelInfo.levelTime = 400;
                     break;
                 case 14:
-                    LevelInfo.levelType = 4; // distriction
+                    LevelInfo.levelType = (int)GameManager.MissionType.Distruct;
                     LevelInfo.distriction = 8;
                     LevelInfo.levelTime = 400;
                     break;
                 case 15:
-                    LevelInfo.levelType = 1; // drift
+                    LevelInfo.levelType = (int)GameManager.MissionType.Drift;
                     LevelInfo.driftCount = 4;
                     LevelInfo.levelTime = 400;
                     break;
                 case 16:
-                    LevelInfo.levelType = 0; // Distance
+                    LevelInfo.levelType = (int)GameManager.MissionType.Travel;
                     LevelInfo.distanceToTravel = 2000;
                     LevelInfo.levelTime = 400;
                     break;
                 case 17:
-                    LevelInfo.levelType = 2; // airTimer
+                    LevelInfo.levelType = (int)GameManager.MissionType.Air;
                     LevelInfo.airTime = 25;
                     LevelInfo.levelTime = 400;
                     break;
                 case 18:
-                    LevelInfo.levelType = 3; //speedometer time
+                    LevelInfo.levelType = (int)GameManager.MissionType.Speed;
                     LevelInfo.speedTime = 15;
                     LevelInfo.levelTime = 400;
                     break;
                 case 19:
-                    LevelInfo.levelType = 4; // distriction
+                    LevelInfo.levelType = (int)GameManager.MissionType.Distruct;
                     LevelInfo.distriction = 10;
                     LevelInfo.levelTime = 400;
                     break;
                 case 20:
-                    LevelInfo.levelType = 1; // drift
+                    LevelInfo.levelType = (int)GameManager.MissionType.Drift;
                     LevelInfo.driftCount = 5;
                     LevelInfo.levelTime = 400;
                     break;
                 case 21:
-                    LevelInfo.levelType = 0; // Distance
+                    LevelInfo.levelType = (int)GameManager.MissionType.Travel;
                     LevelInfo.distanceToTravel = 2500;
                     LevelInfo.levelTime = 400;
                     break;
                 case 22:
-                    LevelInfo.levelType = 2; // airTimer
+                    LevelInfo.levelType = (int)GameManager.MissionType.Air;
                     LevelInfo.airTime = 30;
                     LevelInfo.levelTime = 400;
                     break;
                 case 23:
-                    LevelInfo.levelType = 3; //speedometer time
+                    LevelInfo.levelType = (int)GameManager.MissionType.Speed;
                     LevelInfo.speedTime = 20;
                     LevelInfo.levelTime = 400;
                     break;
                 case 24:
-                    LevelInfo.levelType = 4; // distriction
+                    LevelInfo.levelType = (int)GameManager.MissionType.Distruct;
                     LevelInfo.distriction = 12;
                     LevelInfo.levelTime = 400;
                     break;
